@@ -422,8 +422,8 @@ namespace AskAngela
 
             var prefix = "Video\\Clip";
             // Clip numbers 4 to 148 become zero-padded names, e.g. 7 -> "Video\Clip0007". Missing
-            // clips are skipped silently, so a later videos[n] for an absent number throws
-            // KeyNotFoundException.
+            // clips are skipped here; ValidateList below throws at start-up if a clip list names
+            // one.
             for (var i = 4; i <= 148; i++)
             {
                 var name = prefix + i.ToString("D4");
@@ -445,6 +445,13 @@ namespace AskAngela
             urlScreen = Content.Load<Texture2D>("UrlScreen");
             tooFastScreen = Content.Load<Texture2D>("TooFastScreen");
             frameImage = Content.Load<Texture2D>("Frame");
+
+            foreach (var list in new[] { UpsellClips, BuyConfirmClips, ByeClips,
+                TrialIdleClips, TrialStandardClips, TrialHumorousClips, TrialSlowDownClips, TrialWelcomeClips,
+                FullIdleClips, FullStandardClips, FullHumorousClips, FullSlowDownClips, FullWelcomeClips })
+            {
+                ValidateList(list);
+            }
 
             SetClips(false);
 
@@ -742,9 +749,8 @@ namespace AskAngela
                 {
                     if (playingIndex == 124)
                     {
-                        // Seconds is the whole-second part of the position, so this is true from 7
-                        // seconds on within the first minute of clip 124.
-                        if (this.videoPlayer1.PlayPosition.Seconds > 6.5)
+                        // True from 6.5 seconds into clip 124 on.
+                        if (this.videoPlayer1.PlayPosition.TotalSeconds > 6.5)
                         {
                             playLightning = true;
                         }
@@ -825,7 +831,7 @@ namespace AskAngela
                         foreach (GameController controller in e.InputManager.Controllers)
                         {
                             if (controller.PressedButtons.Y == ButtonState.Pressed ||
-                                e.InputManager.ButtonsPressed.X == ButtonState.Pressed)
+                                controller.PressedButtons.X == ButtonState.Pressed)
                             {
                                 this.lastPressed = controller.PlayerIndex;
                                 break;
