@@ -100,6 +100,7 @@ namespace Tests
                 Assert.Equal(@"screen: Video\Clip0024 Frame FullMenu", session.Next("screen:"));
                 GamePad.Press("x");
                 session.Until(line => line.StartsWith(@"screen: Video\Clip") && line.EndsWith("playbackMenu"), 1);
+                Assert.DoesNotContain(session.Lines, line => line.Text.StartsWith("marketplace:"));
                 GamePad.Press("back");
                 Assert.DoesNotContain("playbackMenu", session.Next("screen:"));
                 GamePad.Press("back");

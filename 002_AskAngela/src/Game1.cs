@@ -825,8 +825,8 @@ namespace AskAngela
                 case GameMode.PlayMode:
                     // In the trial, Y or X opens the marketplace. After a purchase, X starts
                     // play-all below instead.
-                    if ((Guide.IsTrialMode && e.InputManager.ButtonsPressed.Y == ButtonState.Pressed) ||
-                        e.InputManager.ButtonsPressed.X == ButtonState.Pressed)
+                    if (Guide.IsTrialMode && (e.InputManager.ButtonsPressed.Y == ButtonState.Pressed ||
+                        e.InputManager.ButtonsPressed.X == ButtonState.Pressed))
                     {
                         foreach (GameController controller in e.InputManager.Controllers)
                         {
@@ -844,8 +844,8 @@ namespace AskAngela
                     {
                         if (e.InputManager.ButtonsPressed.X == ButtonState.Pressed)
                         {
-                            // This clears the buy request set just above, so the confirmation clip
-                            // does not play over play-all.
+                            // This clears any pending buy request, so the confirmation clip does
+                            // not play over play-all.
                             initiateBuy = false;
                             this.currentMode = GameMode.PlayAllMode;
 
