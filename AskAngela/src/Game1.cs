@@ -324,7 +324,7 @@ namespace AskAngela
             {
                 sum += weights[i];
             }
-            float index = (float)(rand.NextDouble() * (double)sum);
+            float index = (float)(rand.NextDouble() * sum);
 
             sum = 0;
             for (int i = 0; i < weights.Length; i++)
@@ -638,8 +638,6 @@ namespace AskAngela
                     if (this.videoPlayer1.State != MediaState.Playing &&
                         this.videoPlayer2.State != MediaState.Playing)
                     {
-                        Video video = this.videoPlayer1.Video;
-                        TimeSpan remaining = video != null ? video.Duration - this.videoPlayer1.PlayPosition : TimeSpan.Zero;
                         NextVideo();
                     }
                     break;
