@@ -38,7 +38,7 @@ namespace AskAngela
         Texture2D tooFastScreen;
 
         TimeSpan blendTime = TimeSpan.FromSeconds(1);
-        TimeSpan blendElasped = TimeSpan.Zero;
+        TimeSpan blendRemaining = TimeSpan.Zero;
 
         TimeSpan nextIdle = TimeSpan.FromSeconds(60);
         TimeSpan timeSinceLastIdle = TimeSpan.FromSeconds(60);
@@ -324,13 +324,13 @@ namespace AskAngela
             {
                 sum += weights[i];
             }
-            float index = (float)(rand.NextDouble() * sum);
+            float roll = (float)(rand.NextDouble() * sum);
 
             sum = 0;
             for (int i = 0; i < weights.Length; i++)
             {
                 sum += weights[i];
-                if (sum >= index)
+                if (sum >= roll)
                 {
                     return i;
                 }
@@ -480,14 +480,14 @@ namespace AskAngela
 
         /// <summary>
         /// Starts a cross-fade. Player 1 is muted at once so only the incoming clip is heard, while
-        /// its picture stays visible under the fade. blendElasped counts down from blendTime, and
+        /// its picture stays visible under the fade. blendRemaining counts down from blendTime, and
         /// Updating promotes player 2 when it passes zero.
         /// </summary>
         void SwitchTo(Video nextVideo)
         {
             this.videoPlayer1.Volume = 0;
             this.videoPlayer2.Play(nextVideo);
-            this.blendElasped = this.blendTime;
+            this.blendRemaining = this.blendTime;
         }
         /// <summary>
         /// With an empty queue this falls back to the idle clip, so playback never stops on its own
@@ -598,13 +598,13 @@ namespace AskAngela
                 }
             }
 
-            // blendElasped counts down only while player 2 plays. When it passes zero, or player 1
-            // has already stopped, player 2 is promoted and a fresh player takes its place.
+            // blendRemaining counts down only while player 2 plays. When it passes zero, or player
+            // 1 has already stopped, player 2 is promoted and a fresh player takes its place.
             if (this.videoPlayer2.State == MediaState.Playing)
             {
-                this.blendElasped -= e.GameTime.ElapsedGameTime;
+                this.blendRemaining -= e.GameTime.ElapsedGameTime;
 
-                if (this.videoPlayer1.State != MediaState.Playing || this.blendElasped < TimeSpan.Zero)
+                if (this.videoPlayer1.State != MediaState.Playing || this.blendRemaining < TimeSpan.Zero)
                 {
                     // The outgoing player is disposed before being replaced, so it is not left
                     // holding its video.
@@ -612,7 +612,7 @@ namespace AskAngela
                     this.videoPlayer1 = this.videoPlayer2;
                     this.videoPlayer2 = new VideoPlayer();
 
-                    this.blendElasped = TimeSpan.Zero;
+                    this.blendRemaining = TimeSpan.Zero;
                 }
             }
             switch (this.currentMode)
@@ -661,9 +661,9 @@ namespace AskAngela
 
                 if (this.videoPlayer2.State == MediaState.Playing)
                 {
-                    // Alpha rises from 0 to 1 as blendElasped falls from blendTime to 0. Halfway
+                    // Alpha rises from 0 to 1 as blendRemaining falls from blendTime to 0. Halfway
                     // through the one-second fade it is 0.5.
-                    var alpha = (float)(1 - this.blendElasped.TotalSeconds / this.blendTime.TotalSeconds);
+                    var alpha = (float)(1 - this.blendRemaining.TotalSeconds / this.blendTime.TotalSeconds);
 
                     this.SpriteBatch.Draw(
                         this.videoPlayer2.GetTexture(),
